@@ -35,8 +35,7 @@ public static class Player
             {
                 second++;
                 var p = leaf.transform.position;
-                var r = leaf.transform.rotation;
-                Console.WriteLine($"{Time.time,5:0.0}s leaf x {p.x,6:0.0} y {p.y,6:0.0} tilt {2 * Math.Atan2(r.z, r.w) * 180 / Math.PI,5:0.0} shown: {shown}");
+                Console.WriteLine($"{Time.time,5:0.0}s leaf x {p.x,6:0.0} y {p.y,6:0.0} tilt {Tilt(leaf.transform),5:0.0} shown: {shown}");
             }
             var wait = TimeSpan.FromSeconds(Time.time) - clock.Elapsed;
             if (wait > TimeSpan.Zero) Thread.Sleep(wait);
@@ -69,6 +68,8 @@ public static class Player
     }
 
     public static string Shown(GameObject[] texts) => string.Join(" ", texts.Where(t => t.activeSelf).Select(t => t.name));
+
+    public static double Tilt(Transform transform) => 2 * Math.Atan2(transform.rotation.z, transform.rotation.w) * 180 / Math.PI;
 
     static void HearWav(string path)
     {
