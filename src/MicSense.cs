@@ -47,7 +47,7 @@ public class MicSense : MonoBehaviour
     {
         // Records a one-second looping clip at 4000 Hz; after 0.2 s only about 800 samples per
         // channel hold fresh sound.
-        audioSource1.clip = Microphone.Start(null, true, 1, 4000);
+        audioSource1.clip = Microphone.Start(_device, true, 1, 4000);
 
         yield return new WaitForSeconds(0.2f);
 
