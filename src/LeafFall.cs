@@ -72,8 +72,7 @@ public class LeafFall : MonoBehaviour {
         
     }
     /// <summary>
-    /// Each pass waits 0.05 s and then starts a new copy of itself; nothing in the shown code
-    /// starts it.
+    /// Each pass waits 0.05 s and then starts a new copy of itself; nothing else starts it.
     /// </summary>
     IEnumerator MicCheck() {
         yield return new WaitForSeconds(.05f);

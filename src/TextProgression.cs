@@ -19,8 +19,8 @@ public class TextProgression : MonoBehaviour
     //Start both sequences running right away
     void Start()
     {
-        // Both sequences run side by side: instructions show from 0 to 8 s and the title from 16
-        // s, then Text1 shows at 15 s.
+        // Both sequences run side by side: the instructions show from 0 to 8 s, Text1 from 15 s
+        // and the title from 16 s.
         StartCoroutine("Progression");
         StartCoroutine("Progression2");
     }
